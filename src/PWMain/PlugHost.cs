@@ -215,11 +215,11 @@ namespace PWMain
 
 									// The pattern is a quote, a slash and a quote, three
 									// characters in all. For "a'/'Svc", iPos is 1 and the suffix
-									// that is kept is "/'Svc", not "Svc".
+									// that is kept is "Svc".
 									int iPos = strTestServiceName.LastIndexOf("'/'");
 									if(iPos >= 0)
 									{
-										strTestServiceName = strTestServiceName.Substring(iPos + 1);
+										strTestServiceName = strTestServiceName.Substring(iPos + 3);
 									}
 
 									// This is a case-insensitive suffix match on the full type

@@ -3,7 +3,6 @@ using System.IO;
 using System.Collections;
 using System.Windows.Forms;
 using PrimeWorks.PlugIn;
-using DataBaseLibrary;
 
 namespace PWMain
 {

@@ -11,7 +11,6 @@ using PrimeWorks.CommonLib;
 using PrimeWorks.CommonData;
 using PrimeWorks.PlugIn;
 using PrimeWorks.DataBaseLibrary;
-using PrimeWorks.DerivedSite;
 using System.Reflection;
 using Valmebex.Utilities;
 using Valmebex.Mapping;
@@ -207,7 +206,7 @@ namespace PWMain
 						// matching list.
 						if (ReflectionUtilities.DoesObjectSupportInterface(plug.Instance, "PrimeWorks.PlugIn.IPlugBI"))
 							Singleton.Instance.Plugs.Add(plug);
-						if (ReflectionUtilities.DoesObjectSupportInterface(plug.Instance, "PrimeWorks.PlugIn.IPlugInReport"))
+						if (ReflectionUtilities.DoesObjectSupportInterface(plug.Instance, "PrimeWorks.PlugIn.IPlugInReporting"))
 							Singleton.Instance.ReportPlugIns.Add(plug);
 						if (ReflectionUtilities.DoesObjectSupportInterface(plug.Instance, "PrimeWorks.PlugIn.IPlugInFileFormat"))
 							Singleton.Instance.ImportExportPlugIns.Add(plug);
