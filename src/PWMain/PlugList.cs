@@ -148,19 +148,19 @@ namespace PWMain
 					
 					// These library files are excluded from loading by exact full path; the match
 					// is case-sensitive.
-					string str = strDir + "\\CommonData.dll";
+					string str = Path.Combine(strDir, "CommonData.dll");
 					hashtableRemoved.Add(str, str);
 
-					str = strDir + "\\CommonLib.dll";
+					str = Path.Combine(strDir, "CommonLib.dll");
 					hashtableRemoved.Add(str, str);
 
-					str = strDir + "\\DataBaseLibrary.dll";
+					str = Path.Combine(strDir, "DataBaseLibrary.dll");
 					hashtableRemoved.Add(str, str);
 
-					str = strDir + "\\MobileSync.dll";
+					str = Path.Combine(strDir, "MobileSync.dll");
 					hashtableRemoved.Add(str, str);
 
-					str = strDir + "\\PlugIn.dll";
+					str = Path.Combine(strDir, "PlugIn.dll");
 					hashtableRemoved.Add(str, str);
 
 	                foreach (string strPlugFilename in alDll.ToArray())

@@ -143,6 +143,14 @@ namespace PWMain
             
 			InitializeComponent(); //Required for Windows Form Designer support
 
+			// Under Mono a click into an MDI child's controls activates it without raising
+			// MdiChildActivate, so each child's own Activated event updates the resources too.
+			foreach (Control ctl in Controls)
+			{
+				if (ctl is MdiClient)
+					ctl.ControlAdded += delegate(object sender, ControlEventArgs e) { ((Form)e.Control).Activated += frmTop_MdiChildActivate; };
+			}
+
 			// The background image is dropped when the program is started with "-dev".
 			if (Environment.GetCommandLineArgs().Contains("-dev"))
 			{
@@ -607,15 +615,15 @@ namespace PWMain
             {
                 Directory.CreateDirectory(m_MessageLogDirectory);
             }
-			// Any file in the directory whose full path is not one of the five names is deleted,
-			// whatever its name or origin. The directory is created first so GetFiles does not
+			// Any file in the directory whose name is not one of the five names is deleted,
+			// whatever its origin. The directory is created first so GetFiles does not
 			// throw on a first run.
 			foreach (FileInfo logFile in directory.GetFiles())
 			{
 				bool keepFile = false;
 				foreach (string keepFiles in strLogFiles)
 				{
-					if (logFile.FullName == keepFiles)
+					if (logFile.Name == Path.GetFileName(keepFiles))
 					{
 						keepFile = true;
 					}

@@ -24,7 +24,7 @@ namespace PrimeWorks.DataBase
 	{
 		private IHostBI m_objHost;
 		private List<string> m_Records = new List<string>();
-		private string m_strDataFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "PrimeWorksRecords.txt");
+		private string m_strDataFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PrimeWorksRecords.txt");
 		private RecordsBrowseCtrl m_ctlBrowse = new RecordsBrowseCtrl();
 		private PWStatusBarPanel m_sbpCount = new PWStatusBarPanel();
 		private PWMenuItem m_mniRecords = new PWMenuItem();
@@ -32,7 +32,7 @@ namespace PrimeWorks.DataBase
 
 		public DataBasePlugIn()
 		{
-			m_sbpCount.AutoSize = StatusBarPanelAutoSize.Contents;
+			m_sbpCount.Width = 100;
 			m_mniRecords.Title = "&Data";
 			m_mniRecords.Text = "&Records...";
 			m_mniRecords.Click += new EventHandler(mniRecords_Click);

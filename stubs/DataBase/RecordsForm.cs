@@ -71,7 +71,7 @@ namespace PrimeWorks.DataBase
 			get
 			{
 				m_sbpForm = new PWStatusBarPanel();
-				m_sbpForm.AutoSize = StatusBarPanelAutoSize.Contents;
+				m_sbpForm.Width = 100;
 				ShowRecords();
 				return new PWStatusBarPanel[] { m_sbpForm };
 			}

@@ -42,19 +42,22 @@ namespace Valmebex.Mapping
 		public static Form M_AppMainForm;
 		public static Panel M_Panel;
 
-		/// <summary>Fits the form to its MDI parent's client area.</summary>
+		/// <summary>Fits the form to its MDI parent's client area, once the parent's layout is done.</summary>
 		public void OnResise()
 		{
-			if (MdiParent != null && WindowState == FormWindowState.Normal)
+			BeginInvoke((MethodInvoker)delegate
 			{
-				foreach (Control ctl in MdiParent.Controls)
+				if (MdiParent != null && WindowState == FormWindowState.Normal)
 				{
-					if (ctl is MdiClient)
+					foreach (Control ctl in MdiParent.Controls)
 					{
-						Bounds = ctl.ClientRectangle;
+						if (ctl is MdiClient)
+						{
+							Bounds = ctl.ClientRectangle;
+						}
 					}
 				}
-			}
+			});
 		}
 	}
 }
