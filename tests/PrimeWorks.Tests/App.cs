@@ -128,8 +128,9 @@ static class App
 }
 
 /// <summary>A plug-in of the tests' own.</summary>
-class TestPlug : IPlugBI
+class TestPlug : IPlugBI, IPlugInFileFormat
 {
+	public bool Export;
 	public string ID = "Test";
 	public string Title = "Test";
 	public bool IsDatabase;
@@ -139,6 +140,7 @@ class TestPlug : IPlugBI
 	public PWTabPage[] Pages;
 	public int Applied;
 
+	public bool ExportSupport { get { return Export; } }
 	public string PlugID { get { return ID; } }
 	public string Name { get { return Title; } }
 	public string Version { get { return "1"; } }

@@ -69,6 +69,29 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void ReportAndImportExportLists_GiveTheirPlugIns_ExportersOnly()
+	{
+		TestPlug report = new TestPlug();
+		TestPlug exporter = new TestPlug { Export = true };
+		Singleton.Instance.ReportPlugIns.Add(new PlugItem { Instance = report });
+		Singleton.Instance.ImportExportPlugIns.Add(new PlugItem { Instance = exporter });
+		Singleton.Instance.ImportExportPlugIns.Add(new PlugItem { Instance = new TestPlug() });
+		try
+		{
+			ArrayList result;
+			App.Host.ExecuteReturn(new PlugCmd(null, "Host", "GetReportPlugins", null), out result);
+			Assert.Equal(new object[] { report }, ((ArrayList)((PlugCmd)Assert.Single(result)).ArgOut).ToArray());
+			App.Host.ExecuteReturn(new PlugCmd(null, "Host", "GetImportExportPlugins", null), out result);
+			Assert.Equal(new object[] { exporter }, ((ArrayList)((PlugCmd)Assert.Single(result)).ArgOut).ToArray());
+		}
+		finally
+		{
+			Singleton.Instance.ReportPlugIns.Clear();
+			Singleton.Instance.ImportExportPlugIns.Clear();
+		}
+	}
+
+	[Fact]
 	public void CreatePlugInForm_HideKeepsItHidden_AndCloseAfterCreateClosesIt()
 	{
 		TestPlug plug = new TestPlug();
