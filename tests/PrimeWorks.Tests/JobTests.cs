@@ -62,16 +62,16 @@ public class JobTests
 	[Fact]
 	public void Job05_AnInterfaceTargetReachesThePlugInsSupportingIt()
 	{
-		ArrayList result;
-		Assert.True(App.Host.ExecuteReturn(new PlugCmd(null, "$Database", "PostInitAll", null), out result));
+		ArrayList result = null;
+		App.Run(delegate { Assert.True(App.Host.ExecuteReturn(new PlugCmd(null, "$Database", "PostInitAll", null), out result)); });
 		Assert.Same(App.Database, ((PlugCmd)Assert.Single(result)).DestPlug);
 	}
 
 	[Fact]
 	public void Job06_CreateInstanceTakesTheNameAfterThePrefix()
 	{
-		ArrayList result;
-		App.Host.ExecuteReturn(new PlugCmd(null, "Host", "CreateInstance", "PrimeWorks'/'DataBasePlugIn"), out result);
+		ArrayList result = null;
+		App.Run(delegate { App.Host.ExecuteReturn(new PlugCmd(null, "Host", "CreateInstance", "PrimeWorks'/'DataBasePlugIn"), out result); });
 		object created = ((PlugCmd)Assert.Single(result)).ArgOut;
 		Assert.Equal("DataBasePlugIn", created.GetType().Name);
 		Assert.NotSame(App.Database, created);

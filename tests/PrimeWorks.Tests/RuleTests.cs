@@ -61,8 +61,8 @@ public class RuleTests
 	[Fact]
 	public void CreateInstance_WithoutPrefixMatchesTheNameEnd_AndGivesNullForNoMatch()
 	{
-		ArrayList result;
-		App.Host.ExecuteReturn(new PlugCmd(null, "Host", "createinstance", "BrowseCtrl"), out result);
+		ArrayList result = null;
+		App.Run(delegate { App.Host.ExecuteReturn(new PlugCmd(null, "Host", "createinstance", "BrowseCtrl"), out result); });
 		Assert.Equal("RecordsBrowseCtrl", ((PlugCmd)Assert.Single(result)).ArgOut.GetType().Name);
 		App.Host.ExecuteReturn(new PlugCmd(null, "Host", "createinstance", "NoSuchService"), out result);
 		Assert.Null(((PlugCmd)Assert.Single(result)).ArgOut);
