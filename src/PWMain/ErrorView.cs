@@ -83,8 +83,8 @@ namespace PWMain
 			}
 		}
 		/// <summary>
-		/// One row per exception in the chain. When TargetSite is null, the method column is not
-		/// added, so Source and type shift one column left.
+		/// One row per exception in the chain: message, method, source and type, each under its
+		/// own column; the method cell stays empty when TargetSite is null.
 		/// </summary>
 		private void BuildList()
 		{
@@ -97,6 +97,8 @@ namespace PWMain
 				{
 					lstItem.SubItems.Add(err.TargetSite.ReflectedType.Name + "." + err.TargetSite.Name);
 				}
+				else
+					lstItem.SubItems.Add("");
 				lstItem.SubItems.Add(err.Source);
 				if(err.GetType() != null)
 					lstItem.SubItems.Add(err.GetType().ToString());

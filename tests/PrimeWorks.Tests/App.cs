@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -79,7 +80,11 @@ static class App
 							if (field.FieldType == typeof(string))
 								texts.Add((string)field.GetValue(form));
 						if (form is frmErrorView)
+						{
 							texts.Add(((frmErrorView)form).txtErr.Text);
+							foreach (ListViewItem row in ((frmErrorView)form).lstErr.Items)
+								texts.Add(string.Join("\t", row.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(cell => cell.Text)));
+						}
 						form.Close();
 					}
 				}

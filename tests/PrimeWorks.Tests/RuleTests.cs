@@ -208,9 +208,10 @@ public class RuleTests
 		string outer = "outer " + Guid.NewGuid();
 		Exception error = new InvalidOperationException(outer, new ArgumentException("inner cause"));
 		List<string> shown = App.RunClosingDialogs(delegate { App.Host.Execute(new PlugCmd(null, "Host", "ShowError", error)); });
-		string text = shown.Single(t => t != null && t.StartsWith(outer));
+		string text = shown.Single(t => t != null && t.StartsWith(outer) && t.Contains("Stack Trace"));
 		Assert.Contains("\r\ninner cause", text);
-		Assert.Contains("Stack Trace", text);
+		string[] row = shown.Single(t => t != null && t.StartsWith(outer + "\t")).Split('\t');
+		Assert.Equal(typeof(InvalidOperationException).ToString(), row[3]);
 		using (StreamReader log = new StreamReader(new FileStream(Path.Combine(ConfigFile.RoamingUserApplicationData, "Error.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
 		{
 			string lines = log.ReadToEnd();
