@@ -146,6 +146,11 @@ namespace PrimeWorks.DataBase
 		{
 			m_strDataFile = m_ctlProperties.DataFilePath;
 			LoadRecords();
+			RecordsForm frmRecords = m_objHost.GetPlugInForm(this, 0) as RecordsForm;
+			if (frmRecords != null)
+			{
+				frmRecords.ShowRecords();
+			}
 		}
 		#endregion
 	}

@@ -43,7 +43,7 @@ namespace PrimeWorks.DataBase
 			ShowRecords();
 		}
 
-		private void ShowRecords()
+		internal void ShowRecords()
 		{
 			lstRecords.Items.Clear();
 			lstRecords.Items.AddRange(m_objPlugIn.Records.ToArray());
