@@ -144,11 +144,15 @@ namespace PWMain
 			InitializeComponent(); //Required for Windows Form Designer support
 
 			// Under Mono a click into an MDI child's controls activates it without raising
-			// MdiChildActivate, so each child's own Activated event updates the resources too.
+			// MdiChildActivate, so each child's own Activated event updates the resources too. A
+			// closed child leaves without one either, so its removal updates them as well.
 			foreach (Control ctl in Controls)
 			{
 				if (ctl is MdiClient)
+				{
 					ctl.ControlAdded += delegate(object sender, ControlEventArgs e) { ((Form)e.Control).Activated += frmTop_MdiChildActivate; };
+					ctl.ControlRemoved += frmTop_MdiChildActivate;
+				}
 			}
 
 			// The background image is dropped when the program is started with "-dev".
@@ -1025,6 +1029,9 @@ namespace PWMain
 				// are always inserted at index 1, so they sit before the permanent plug-in panels
 				// and appear in reverse order of insertion.
 				staMain.Panels.Insert(iPosition, objPWStatusBarPanel);
+				// Mono's Panels.Insert and RemoveAt leave the Spring panel's width as it was; setting a
+				// width lays the panels out again, as .NET does by itself.
+				sbpDefault.Width = sbpDefault.Width;
 				if (objPWStatusBarPanel.OnStatusBarDrawItemEventHandler != null)
 					staMain.DrawItem += objPWStatusBarPanel.OnStatusBarDrawItemEventHandler;
 			}
@@ -1091,6 +1098,7 @@ namespace PWMain
 				// until only the permanent count remains strips exactly those panels.
 				staMain.Panels.RemoveAt(PLUGIN_STATUS_BAR_PANEL_INDEX);
 			}
+			sbpDefault.Width = sbpDefault.Width; // Lays the panels out again under Mono, as in AddStatusBarPanel.
 
 			// Remove ToolBars from form
 			foreach (Form form in this.MdiChildren)

@@ -108,6 +108,8 @@ public class JobTests
 			Assert.Equal("Database Page Setup", App.Get<MenuItem>(App.Top, "mnuPageSetup").Text);
 			print.PerformClick();
 			form.Close();
+			Assert.False(print.Enabled);
+			Assert.DoesNotContain(App.Top.m_toolStripContainer.TopToolStripPanel.Controls.OfType<ToolStrip>(), t => t.Items.Cast<ToolStripItem>().Any(i => i.Text == "Add record"));
 		});
 		Assert.Contains(App.LogMessages(), m => m.Message.StartsWith("Printed 1 page(s)"));
 	}
