@@ -11,7 +11,7 @@ namespace PWMain
 
 		private System.Exception mobjErr;
 		/// <summary>
-		/// Each ErrorView owns one form, which Show opens modally.
+		/// Each ErrorView owns one form, which Show opens modally and disposes once it is closed.
 		/// </summary>
 		private frmErrorView mfrmView = new frmErrorView();
 
@@ -26,6 +26,7 @@ namespace PWMain
 			mfrmView.txtErr.Text = ErrorText(mobjErr);
 			BuildList();
 			mfrmView.ShowDialog();
+			mfrmView.Dispose();
 		}
 
 		/// <summary>

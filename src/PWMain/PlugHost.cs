@@ -491,7 +491,7 @@ namespace PWMain
 
             // The main form must be an MDI container for this assignment to succeed.
             frmPlugIn.MdiParent = Singleton.Instance.FormTop;
-            frmPlugIn.LayoutMdi(MdiLayout.ArrangeIcons);
+            Singleton.Instance.FormTop.LayoutMdi(MdiLayout.ArrangeIcons);
 
             bool blnRet = bShowHidden;
 

@@ -156,9 +156,11 @@ namespace PWMain
 					// The logo is drawn into the background bitmap itself, 117x29 px at top 148,
 					// ending 10 px before the right edge (127 - 117). A missing image or
 					// background makes this throw, and the catch ignores it.
-					Graphics lgBitmap = Graphics.FromImage(this.BackgroundImage);
-					Image image = System.Drawing.Image.FromFile(l_strLogo);
-					lgBitmap.DrawImage(image, this.BackgroundImage.Width - 127, 148, 117, 29);
+					using (Graphics lgBitmap = Graphics.FromImage(this.BackgroundImage))
+					using (Image image = System.Drawing.Image.FromFile(l_strLogo))
+					{
+						lgBitmap.DrawImage(image, this.BackgroundImage.Width - 127, 148, 117, 29);
+					}
 				}
 				catch
 				{

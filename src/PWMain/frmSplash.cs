@@ -54,6 +54,15 @@ namespace PWMain
 
         protected override void Dispose( bool disposing )
         {
+            if (disposing)
+            {
+                m_TimerFade.Dispose();
+                m_textBrush.Dispose();
+                m_copyBrush.Dispose();
+                m_textFont.Dispose();
+                if (m_Logo != null)
+                    m_Logo.Dispose();
+            }
             base.Dispose( disposing );
         }
 
@@ -91,8 +100,10 @@ namespace PWMain
             m_Message = message;
             // Draws straight onto the visible form rather than waiting for a Paint event, so the
             // message shows even while the loading thread is busy.
-            Graphics g = this.CreateGraphics();
-            this.Draw(g, true);
+            using (Graphics g = this.CreateGraphics())
+            {
+                this.Draw(g, true);
+            }
         }
 
         private void SetVersionNumber()
@@ -149,11 +160,13 @@ namespace PWMain
             {
                 try
                 {
-                    Image img = Image.FromFile(path);
-                    // The edition logo is right-aligned 20 pixels from the form edge at a fixed
-                    // height of 355; a missing or unreadable image file is ignored so the splash
-                    // still shows.
-                    graph.DrawImage(img, new Rectangle(this.Width - img.Width - 20, 355, img.Width, img.Height));
+                    using (Image img = Image.FromFile(path))
+                    {
+                        // The edition logo is right-aligned 20 pixels from the form edge at a fixed
+                        // height of 355; a missing or unreadable image file is ignored so the splash
+                        // still shows.
+                        graph.DrawImage(img, new Rectangle(this.Width - img.Width - 20, 355, img.Width, img.Height));
+                    }
                 }
                 catch { }
 
@@ -194,12 +207,14 @@ namespace PWMain
         private void frmSplash_Paint(object sender, PaintEventArgs e)
         {
             // The whole frame is drawn into an off-screen bitmap first and copied in one step.
-            Bitmap doubleBuffer = new Bitmap(this.ClientRectangle.Width, this.ClientRectangle.Height);
-            Graphics doubleBufferGraphics = Graphics.FromImage(doubleBuffer);
-            this.Draw(doubleBufferGraphics, false);
+            using (Bitmap doubleBuffer = new Bitmap(this.ClientRectangle.Width, this.ClientRectangle.Height))
+            using (Graphics doubleBufferGraphics = Graphics.FromImage(doubleBuffer))
+            {
+                this.Draw(doubleBufferGraphics, false);
 
-            // ダブルバッファをフォームにコピー
-            e.Graphics.DrawImage(doubleBuffer, 0, 0);
+                // ダブルバッファをフォームにコピー
+                e.Graphics.DrawImage(doubleBuffer, 0, 0);
+            }
         }
 
         /// <summary>

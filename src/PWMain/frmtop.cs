@@ -597,11 +597,18 @@ namespace PWMain
                 // The lock is shared with ApplicationLog so reads and writes of the same file do
                 // not overlap. The wait is up to 10000 ms.
                 ApplicationLog.LogFileLock.AcquireWriterLock(10000);
-                StreamWriter sw = new StreamWriter(strFileName, true);
-                string strLogMessage = String.Format("{0}\t{1}\t{2}", a_MessageToSave.Date.ToString(), a_MessageToSave.Type.ToString(), a_MessageToSave.Message);
-                sw.WriteLine(strLogMessage);
-                sw.Close();
-                ApplicationLog.LogFileLock.ReleaseWriterLock();
+                try
+                {
+                    using (StreamWriter sw = new StreamWriter(strFileName, true))
+                    {
+                        string strLogMessage = String.Format("{0}\t{1}\t{2}", a_MessageToSave.Date.ToString(), a_MessageToSave.Type.ToString(), a_MessageToSave.Message);
+                        sw.WriteLine(strLogMessage);
+                    }
+                }
+                finally
+                {
+                    ApplicationLog.LogFileLock.ReleaseWriterLock();
+                }
             }
 		}
 
@@ -646,14 +653,21 @@ namespace PWMain
 			if (File.Exists(strLogFiles[0]))
 			{
                 ApplicationLog.LogFileLock.AcquireReaderLock(10000);
-                StreamReader sr = new StreamReader(strLogFiles[0]);
 				List<String> fileLines = new List<string>();
-				while (sr.EndOfStream == false)
-				{
-					fileLines.Add(sr.ReadLine());
-				}
-				sr.Close();
-                ApplicationLog.LogFileLock.ReleaseReaderLock();
+                try
+                {
+                    using (StreamReader sr = new StreamReader(strLogFiles[0]))
+                    {
+                        while (sr.EndOfStream == false)
+                        {
+                            fileLines.Add(sr.ReadLine());
+                        }
+                    }
+                }
+                finally
+                {
+                    ApplicationLog.LogFileLock.ReleaseReaderLock();
+                }
 
 				// Cap the number of file lines to the last 100
 				if (fileLines.Count > 100)
@@ -1095,7 +1109,9 @@ namespace PWMain
 			while (staMain.Panels.Count > m_iPermanentStatusBarPanelsCount)
 			{
 				// Per-form panels always occupy index 1 onward, so repeatedly removing index 1
-				// until only the permanent count remains strips exactly those panels.
+				// until only the permanent count remains strips exactly those panels, and their
+				// draw handlers, which AddStatusBarPanel adds again on the next activation.
+				staMain.DrawItem -= ((PWStatusBarPanel) staMain.Panels[PLUGIN_STATUS_BAR_PANEL_INDEX]).OnStatusBarDrawItemEventHandler;
 				staMain.Panels.RemoveAt(PLUGIN_STATUS_BAR_PANEL_INDEX);
 			}
 			sbpDefault.Width = sbpDefault.Width; // Lays the panels out again under Mono, as in AddStatusBarPanel.
@@ -1272,9 +1288,9 @@ namespace PWMain
 
 			if (File.Exists(strFullPath))
 			{
-				// Only a return value of 5 is reported as a missing reader. Other failure codes
-				// show nothing.
-				int nError = 5;
+				// Only a return value of 31 (SE_ERR_NOASSOC, no program for the file type) is
+				// reported as a missing reader. Other failure codes show nothing.
+				int nError = 31;
 
 				if (ShellExecuteA(GetDesktopWindow(), "Open", strFullPath, "", "", 1) == nError)		// SW_NORMAL
 				{

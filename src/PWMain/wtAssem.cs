@@ -97,7 +97,7 @@ namespace PWMain
 			{
 				throw new AssemException(
 					string.Format("{0} {1}", resourceManager.GetString("srErrorlookingforinterface"),	// 검색 인터페이스 중에 오류
-					astrInterface.ToString()), exc);
+					string.Join(", ", astrInterface)), exc);
 			}
 
 			l_typRet = new Type[l_arlPlugIn.Count];			
