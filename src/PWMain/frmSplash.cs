@@ -60,8 +60,7 @@ namespace PWMain
                 m_textBrush.Dispose();
                 m_copyBrush.Dispose();
                 m_textFont.Dispose();
-                if (m_Logo != null)
-                    m_Logo.Dispose();
+                m_Logo.Dispose();
             }
             base.Dispose( disposing );
         }
