@@ -153,7 +153,7 @@ namespace PWMain
 			try
 			{
                 Control objControl = null;
-                ArrayList arVideoPlugIns = new ArrayList();
+                ArrayList arPlugIns = new ArrayList();
 
                 string strServiceName;
 
@@ -171,10 +171,10 @@ namespace PWMain
 				{
 					foreach (PlugItem objPlugItem in Singleton.Instance.ReportPlugIns)
 					{
-						arVideoPlugIns.Add(objPlugItem.Instance);
+						arPlugIns.Add(objPlugItem.Instance);
 					}
 			
-					a_objPlugCommand.ArgOut = arVideoPlugIns;
+					a_objPlugCommand.ArgOut = arPlugIns;
 			
 					ret = true;
 					break;
@@ -188,11 +188,11 @@ namespace PWMain
 						// command.
 						if((objPlugItem.Instance as IPlugInFileFormat).ExportSupport)
 						{
-							arVideoPlugIns.Add(objPlugItem.Instance);
+							arPlugIns.Add(objPlugItem.Instance);
 						}
 					}
 
-					a_objPlugCommand.ArgOut = arVideoPlugIns;
+					a_objPlugCommand.ArgOut = arPlugIns;
 			
 					ret = true;
 					break;
@@ -207,9 +207,9 @@ namespace PWMain
 					{
 						try
 						{
-							if(objPlugItem != null && objPlugItem.Ass != null)
+							if(objPlugItem != null && objPlugItem.Assem != null)
 							{
-								foreach(Type objTmpType in objPlugItem.Ass.Assmbly.GetTypes())
+								foreach(Type objTmpType in objPlugItem.Assem.Assembly.GetTypes())
 								{
 									string strTestServiceName =  strServiceName;
 
@@ -227,7 +227,7 @@ namespace PWMain
 									// also matches "MySvc".
 									if(objTmpType.ToString().ToUpper().EndsWith(strTestServiceName.ToUpper()))
 									{
-										a_objPlugCommand.ArgOut = objPlugItem.Ass.Assmbly.CreateInstance(objTmpType.ToString());
+										a_objPlugCommand.ArgOut = objPlugItem.Assem.Assembly.CreateInstance(objTmpType.ToString());
 										break;
 									}
 								}

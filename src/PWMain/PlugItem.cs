@@ -35,7 +35,7 @@ namespace PWMain
 		}
 
 		/// <summary>Gets/sets plug class assembly.</summary>
-		public Assem Ass
+		public Assem Assem
 		{
 			get
 			{

@@ -130,7 +130,7 @@ namespace PWMain
 		public object[] Load(string[] arInterface)
 		{
 			// Loaded at least 1 plugin?
-			bool failed = false;
+			bool found = false;
 			ArrayList alDll		= new ArrayList();
 			string strDir		= "<null>";
 			ArrayList arPlugItem= new ArrayList();
@@ -184,18 +184,18 @@ namespace PWMain
 						FileInfo objFileInfo = new FileInfo(strPlugFilename);
 
 						// Try loading as .net assembly
-						Assem ass = new Assem(System.Reflection.Assembly.LoadFrom(strPlugFilename));
+						Assem objAssem = new Assem(System.Reflection.Assembly.LoadFrom(strPlugFilename));
 					
-						ass.Filename = strPlugFilename;
+						objAssem.Filename = strPlugFilename;
 
 						// Try to find the required interfaces
-	                    Type [] arTypes = ass.FindInterfaces(arInterface);
+	                    Type [] arTypes = objAssem.FindInterfaces(arInterface);
 
 	                    foreach (System.Type objType in arTypes)
 						{
 							// Yes: is our plugin
 							// Create plugin instance and add to collection
-							object obj = ass.CreateInstance(objType);
+							object obj = objAssem.CreateInstance(objType);
 							if (obj != null)
 							{
 	                            if (OnLoad != null)
@@ -205,7 +205,7 @@ namespace PWMain
 
 	                            PlugItem objPlugItem = new PlugItem();
 
-								objPlugItem.Ass = ass;
+								objPlugItem.Assem = objAssem;
 								objPlugItem.Instance = obj;
 								// Only direct subclasses of UserControl are flagged; a type deeper
 								// in the hierarchy is not.
@@ -227,12 +227,11 @@ namespace PWMain
 							}
 							else
 							{
-								throw new PlugListException("Cannot create instance of type " + objType.ToString() + " in assembly " + ass.Filename);
+								throw new PlugListException("Cannot create instance of type " + objType.ToString() + " in assembly " + objAssem.Filename);
 							}
 
-							// Set after each instance is created; despite its name, true means at
-							// least one plug-in was found.
-							failed = true;
+							// Set after each instance is created.
+							found = true;
 						}
 					}
 					catch(System.BadImageFormatException)
@@ -259,7 +258,7 @@ namespace PWMain
 			PlugItem[] aobjPlugItem = null;
 			object [] aobjPlugs = null;
 			
-			if (failed)
+			if (found)
 			{
 				// Copy the candidates to a new array list which contains only plugins.
 				aobjPlugItem = new PlugItem[arPlugItem.Count];
@@ -325,26 +324,25 @@ namespace PWMain
 					{
 						try
                         {
-                            bool bValidPlugin = false;
+                            bool bSkipPlugin = false;
 
                             if (strInterface != "")
                             {
-                                // bValidPlugin actually means the plug-in is skipped; only a
-                                // plug-in for which it stays false receives the command.
+                                // Only a plug-in that is not skipped receives the command.
                                 if (!objIPlugBI.Support(strInterface))
                                 {
-                                    bValidPlugin = true;
+                                    bSkipPlugin = true;
                                 }
                             }
                             else if (strPlugID != "")
                             {
                                 if (objIPlugBI.PlugID.ToLower() != strPlugID)
                                 {
-                                    bValidPlugin = true;
+                                    bSkipPlugin = true;
                                 };
                             }
 
-                            if (!bValidPlugin)
+                            if (!bSkipPlugin)
                             {
                                 // Each plug-in gets its own copy of the command; only copies that
                                 // Exec accepts are returned, tagged with DestPlug.

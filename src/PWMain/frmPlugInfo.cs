@@ -29,7 +29,7 @@ namespace PWMain
 					objIPlugBI.Version,
 					objIPlugBI.PlugID,
 					objPlugItem.ToString(),
-					(objPlugItem.Ass == null) ? "" : objPlugItem.Ass.AssemName,
+					(objPlugItem.Assem == null) ? "" : objPlugItem.Assem.AssemName,
 					objPlugItem.IsUserControl.ToString() }));
 			}
 

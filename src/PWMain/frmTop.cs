@@ -1119,7 +1119,7 @@ namespace PWMain
 			// Remove ToolBars from form
 			foreach (Form form in this.MdiChildren)
 			{
-				List<Control> toolStriptTemp = new List<Control>();
+				List<Control> toolStripsTemp = new List<Control>();
 
 				m_toolStripContainer.TopToolStripPanel.SuspendLayout();
 
@@ -1128,10 +1128,10 @@ namespace PWMain
 				// open nothing is removed.
 				foreach (ToolStrip toolStrip in m_toolStripContainer.TopToolStripPanel.Controls)
 				{
-					toolStriptTemp.Add(toolStrip);
+					toolStripsTemp.Add(toolStrip);
 				}
 
-				foreach (ToolStrip toolStrip in toolStriptTemp)
+				foreach (ToolStrip toolStrip in toolStripsTemp)
 				{
 					// Toolbars with these names are kept across child activations.
 					if (toolStrip.Name != "tlbrBrowse" &&

@@ -40,7 +40,7 @@ namespace PWMain
 			// Simple name only: the text before the first comma of FullName.
 			get {return mobjInstance.FullName.ToString().Split(',')[0];}
 		}
-		public System.Reflection.Assembly Assmbly
+		public System.Reflection.Assembly Assembly
 		{
 			get{return mobjInstance;}
 		}
@@ -69,11 +69,10 @@ namespace PWMain
 					try 
 					{
 						bool l_blnPublic = l_typtemp.IsPublic;
-						// Despite its name, this flag is true for abstract types, and interfaces
-						// count as abstract. Only public, non-abstract, non-nested types go on to
-						// the name check.
-						bool l_blnPublicInstance = ((l_typtemp.Attributes & TypeAttributes.Abstract) == TypeAttributes.Abstract);
-						if (l_blnPublic && (!l_blnPublicInstance))
+						// Interfaces count as abstract. Only public, non-abstract, non-nested
+						// types go on to the name check.
+						bool l_blnAbstract = ((l_typtemp.Attributes & TypeAttributes.Abstract) == TypeAttributes.Abstract);
+						if (l_blnPublic && (!l_blnAbstract))
 						{
 							// A type that matches several entries is added once per match, so the
 							// result can hold duplicates.
@@ -114,17 +113,17 @@ namespace PWMain
 		{
 			// Holds the last interface examined, so the error message can name it. It stays
 			// "[all]" if the failure comes first.
-			string l_s = "[all]";
+			string l_strInterfaceName = "[all]";
 			try
 			{
 				Type[] l_typ = aobjType.GetInterfaces();
 				foreach(Type l_typt in l_typ)
 				{
-					l_s = l_typt.Name;
+					l_strInterfaceName = l_typt.Name;
 					// The match is on "Namespace.Name", ignoring case. An interface in the global
 					// namespace gives ".Name" because the null namespace concatenates as empty.
-					string l_strls_plugin = l_typt.Namespace+"."+l_typt.Name;
-					if(string.Compare(astrInterface, l_strls_plugin, abolIgnoreCase) == 0)
+					string l_strInterfaceFullName = l_typt.Namespace+"."+l_typt.Name;
+					if(string.Compare(astrInterface, l_strInterfaceFullName, abolIgnoreCase) == 0)
 					{
 						return l_typt;
 					}
@@ -137,7 +136,7 @@ namespace PWMain
 					resourceManager.GetString("srErrorfindinginterface"),	// 인터페이스 찾기 오류
 					astrInterface,
 					resourceManager.GetString("srintype"),
-					l_s), exc);
+					l_strInterfaceName), exc);
 			}
 			return null;
 		}

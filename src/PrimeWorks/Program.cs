@@ -31,7 +31,7 @@ namespace PrimeWorks
             if (Process.GetProcessesByName(currentProcess.ProcessName).Length == 1)
             {
                 Application.EnableVisualStyles();
-                PlugCmd l_plugCmdWerrin = null;
+                PlugCmd l_plugCmdSaveDatabase = null;
 
                 try
                 {
@@ -42,8 +42,8 @@ namespace PrimeWorks
                     // Run blocks until the main form closes, so the save command below runs only
                     // on exit.
                     Application.Run(new ApplicationContext(PWMain.Singleton.Instance.FormTop));
-                    l_plugCmdWerrin = new PlugCmd(null, "DataBase", "savedatabase", null);
-                    PWMain.Singleton.Instance.Host.Execute(l_plugCmdWerrin);
+                    l_plugCmdSaveDatabase = new PlugCmd(null, "DataBase", "savedatabase", null);
+                    PWMain.Singleton.Instance.Host.Execute(l_plugCmdSaveDatabase);
                 }
                 catch (Exception e)
                 {

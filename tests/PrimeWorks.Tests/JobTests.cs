@@ -37,7 +37,7 @@ public class JobTests
 	{
 		PlugItem[] plugs = Singleton.Instance.Plugs.Cast<PlugItem>().ToArray();
 		Assert.Equal(new[] { "PlugHost", "DataBasePlugIn" }, plugs.Select(p => p.ToString()));
-		Assert.Equal(Path.Combine(App.PlugInDir, "DataBase.dll"), plugs[1].Ass.Filename);
+		Assert.Equal(Path.Combine(App.PlugInDir, "DataBase.dll"), plugs[1].Assem.Filename);
 		Assert.Same(App.Host, App.Database.Host);
 	}
 
