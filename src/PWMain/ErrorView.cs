@@ -1,13 +1,13 @@
 using System;
 using System.Windows.Forms;
 using System.Reflection;
-using System.Resources; //self : new added
+using System.Resources;
 
 namespace PWMain 
 {
 	public class ErrorView
 	{
-		private static ResourceManager resourceManager = new ResourceManager("PrimeWorks.Language", Assembly.GetExecutingAssembly());		//self : new added
+		private static ResourceManager resourceManager = new ResourceManager("PrimeWorks.Language", Assembly.GetExecutingAssembly());
 
 		private System.Exception mobjErr;
 		/// <summary>

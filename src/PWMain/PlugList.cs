@@ -361,7 +361,7 @@ namespace PWMain
 						}
 						catch(Exception e)
 						{
-							throw new PlugListException("Error in plugin " + (objPlugItem.Instance as IPlugBI).PlugID, e);
+							throw new PlugListException("Error in plugin " + objIPlugBI.PlugID, e);
 						}
 					}
 				}
@@ -509,7 +509,7 @@ namespace PWMain
 			try
 			{
 				// The empty target reaches every plug-in.
-				PlugCmd objPlugCmd = new PlugCmd(Singleton.Instance.Host as IPlugBI, "", "PostInitAll", null);
+				PlugCmd objPlugCmd = new PlugCmd(Singleton.Instance.Host, "", "PostInitAll", null);
 
 				Singleton.Instance.Host.Execute(objPlugCmd);
 			}

@@ -22,7 +22,7 @@ namespace PWMain
 		private System.Windows.Forms.LinkLabel linkEmail;
         private System.ComponentModel.Container components;
 
-		private static ResourceManagerEx resourceManager = new ResourceManagerEx("PrimeWorks.Language", Assembly.GetExecutingAssembly());		//self : new added
+		private static ResourceManagerEx resourceManager = new ResourceManagerEx("PrimeWorks.Language", Assembly.GetExecutingAssembly());
 
 		private string m_Email = "";
 
@@ -95,12 +95,12 @@ namespace PWMain
 			this.linkEmail = new System.Windows.Forms.LinkLabel();
 			this.SuspendLayout();
 
-			this.lblCopyright.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(43)), ((System.Byte)(46)), ((System.Byte)(110)));
+			this.lblCopyright.BackColor = System.Drawing.Color.FromArgb(43, 46, 110);
 			l_resource.ApplyResources(this.lblCopyright, "lblCopyright");
 			this.lblCopyright.ForeColor = System.Drawing.Color.White;
 			this.lblCopyright.Name = "lblCopyright";
 
-			this.lblVersion.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(43)), ((System.Byte)(46)), ((System.Byte)(110)));
+			this.lblVersion.BackColor = System.Drawing.Color.FromArgb(43, 46, 110);
 			l_resource.ApplyResources(this.lblVersion, "lblVersion");
 			this.lblVersion.ForeColor = System.Drawing.Color.White;
 			this.lblVersion.Name = "lblVersion";

@@ -202,9 +202,9 @@ namespace PWMain
 			try
 			{
 				// Register itself as a host
-				Singleton.Instance.Host.Register((IPlugBI) Singleton.Instance.Host);
+				Singleton.Instance.Host.Register(Singleton.Instance.Host);
 
-				// Load PrimeWorks PlugIn's from xml file
+				// Load PrimeWorks PlugIn's from the Plugins folder
 				PlugList plugs = new PlugList();
 				plugs.OnLoad += new PlugList.Loading(this.alPlugIns_OnLoad);
 				if (plugs.Load())
@@ -762,12 +762,10 @@ namespace PWMain
 
 		private void mnuPlug_Click(object sender, System.EventArgs e)
 		{
-			MenuItem objPlugMenuItem = (MenuItem)sender;
 		}
 
 		private void mnuToolbar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
 		{
-			ToolBar		tlbrSource = (ToolBar) sender;
 		}
 		private void mniPlugInfo_Click(object sender, System.EventArgs e)
 		{
@@ -803,10 +801,10 @@ namespace PWMain
 							// only convert to centimetres if the region is metric
 							if(RegionInfo.CurrentRegion.IsMetric)
 							{
-								pageSetupDialog.PageSettings.Margins.Top = (int)((double)pageSetupDialog.PageSettings.Margins.Top*2.54);
-								pageSetupDialog.PageSettings.Margins.Bottom = (int)((double)pageSetupDialog.PageSettings.Margins.Bottom*2.54);
-								pageSetupDialog.PageSettings.Margins.Left = (int)((double)pageSetupDialog.PageSettings.Margins.Left*2.54);
-								pageSetupDialog.PageSettings.Margins.Right = (int)((double)pageSetupDialog.PageSettings.Margins.Right*2.54);
+								pageSetupDialog.PageSettings.Margins.Top = (int)(pageSetupDialog.PageSettings.Margins.Top*2.54);
+								pageSetupDialog.PageSettings.Margins.Bottom = (int)(pageSetupDialog.PageSettings.Margins.Bottom*2.54);
+								pageSetupDialog.PageSettings.Margins.Left = (int)(pageSetupDialog.PageSettings.Margins.Left*2.54);
+								pageSetupDialog.PageSettings.Margins.Right = (int)(pageSetupDialog.PageSettings.Margins.Right*2.54);
 							}
 
 							if(pageSetupDialog.ShowDialog() == DialogResult.OK)
@@ -1172,7 +1170,6 @@ namespace PWMain
 
 			// Update Print Item
 			mniPrint.Enabled = (objPlugInForm != null) && IsPlugInFormPrinting(objPlugInForm as Form) && (objPlugInForm as IPlugInFormPrinting).EnableFilePrint;
-			strPlugResourceType = "";
 			if (mniPrint.Enabled)
 			{
                 String[] strReports = { "Graph", resourceManager.GetString("srGraph"), "Report", resourceManager.GetString("srReport") };

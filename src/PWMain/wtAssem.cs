@@ -1,13 +1,13 @@
 using System;
 using System.Collections;
 using System.Reflection;
-using System.Resources; //self : new added
+using System.Resources;
 
 namespace PWMain
 {	
 	/*****************************************************
 	* File Name:		wtAssem.cs
-	* Description:		PlugAssem에 대한 사용자 Exception 
+	* Description:		Assem에 대한 사용자 Exception 
 	*****************************************************/	
 	public class AssemException : ApplicationException
 	{
@@ -21,13 +21,13 @@ namespace PWMain
 	}
 	/*****************************************************
 	* File Name:		wtAssem.cs
-	* Description:		실행되는 Asstmbly를 지정하여, 해당 Assemble안에
-	*					지정된 Interface를 상속받은 클래스를 검3색하여 
+	* Description:		실행되는 Assembly를 지정하여, 해당 Assembly 안에
+	*					지정된 Interface를 상속받은 클래스를 검색하여 
 	*					리스트를 반환한다.
 	*****************************************************/
 	public class Assem
 	{
-		private static ResourceManager resourceManager = new ResourceManager("PrimeWorks.Language", Assembly.GetExecutingAssembly());		//self : new added
+		private static ResourceManager resourceManager = new ResourceManager("PrimeWorks.Language", Assembly.GetExecutingAssembly());
 
 		private System.Reflection.Assembly mobjInstance; 
 		private string mstrFilename;

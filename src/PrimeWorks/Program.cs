@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using System.Reflection;	//asynchronous : new added
+using System.Reflection;
 
 using PrimeWorks.PlugIn;
 using PrimeWorks.CommonLib;
