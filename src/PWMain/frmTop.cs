@@ -230,6 +230,8 @@ namespace PWMain
 					// Initialize IPlugBI plugs
 					Singleton.Instance.Plugs.InitAll();
 				}
+				else
+					SetupPlugInResources();	// With no plug-in, only the host's permanent counts are taken.
 
 			}
 			catch (System.Exception e)
