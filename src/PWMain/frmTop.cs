@@ -201,6 +201,10 @@ namespace PWMain
 		{
 			try
 			{
+				// With no plug-in yet, this takes only the host's permanent counts, which then hold even
+				// when no plug-in loads or loading fails.
+				SetupPlugInResources();
+
 				// Register itself as a host
 				Singleton.Instance.Host.Register(Singleton.Instance.Host);
 
@@ -230,8 +234,6 @@ namespace PWMain
 					// Initialize IPlugBI plugs
 					Singleton.Instance.Plugs.InitAll();
 				}
-				else
-					SetupPlugInResources();	// With no plug-in, only the host's permanent counts are taken.
 
 			}
 			catch (System.Exception e)
